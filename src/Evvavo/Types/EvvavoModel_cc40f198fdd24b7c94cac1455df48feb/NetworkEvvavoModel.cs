@@ -73,7 +73,7 @@ namespace Evvavo.Types.EvvavoModel_cc40f198fdd24b7c94cac1455df48feb
                                 _isPlaying = _targetBehaviour.Animation.isPlaying;
                                 if (_isPlaying && _targetBehaviour.Animation.clip == _currentAnimationClip)
                                         PlayClientRpc();
-                                else
+                                else if (_isPlaying)
                                 {
                                         _currentAnimationClip = _targetBehaviour.Animation.clip;
                                         var key = _targetBehaviour.Animations.Where(animationClip =>
