@@ -116,15 +116,15 @@ namespace Evvavo.Core.Logic
 
         public class EventCustomSenderAttribute(params string[] names) : LocalizedNamesAttribute(names);
 
-        public class ActionGroupAttribute(string group) : Attribute
+        // The logic editor's group of a member
+        public abstract class GroupAttribute(string group) : Attribute
         {
                 public readonly string Group = group;
         }
 
-        public class EventGroupAttribute(string group) : Attribute
-        {
-                public readonly string Group = group;
-        }
+        public class ActionGroupAttribute(string group) : GroupAttribute(group);
+
+        public class EventGroupAttribute(string group) : GroupAttribute(group);
 
         public class SourceTypeContainerAttribute(Type type) : Attribute
         {
