@@ -14,6 +14,7 @@ namespace Unity.Netcode
         {
                 internal readonly List<NetworkManager> Clients = new();
                 internal readonly Dictionary<ulong, NetworkObject> SpawnedObjects = new();
+                internal NetworkManager Host;
 
                 public bool IsServer { get; private set; }
 
@@ -28,6 +29,7 @@ namespace Unity.Netcode
                 public bool StartClient(NetworkManager host)
                 {
                         host.Clients.Add(this);
+                        Host = host;
                         return IsListening = true;
                 }
         }
@@ -70,27 +72,35 @@ namespace Unity.Netcode
                 {
                 }
 
+                // A client's copy starts with the values that the server's object holds
                 internal void Spawn()
                 {
+                        var server = NetworkManager.Host == null ? null : On(NetworkManager.Host);
                         foreach (var field in GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                                 if (field.GetValue(this) is NetworkVariableBase variable)
                                 {
                                         variable.Behaviour = this;
                                         variable.Field = field;
+                                        if (server != null) variable.Take((NetworkVariableBase)field.GetValue(server));
                                 }
                         OnNetworkSpawn();
                 }
 
+                // This behaviour on a manager's object of its id, if it has one
+                private NetworkBehaviour On(NetworkManager manager) => manager.SpawnedObjects
+                        .GetValueOrDefault(NetworkObject.NetworkObjectId)?.GetComponentsInChildren<NetworkBehaviour>()
+                        .First(b => b.GetType() == GetType());
+
                 // This behaviour on the clients' copies of its object
-                internal IEnumerable<NetworkBehaviour> Copies() => NetworkManager.Clients
-                        .Select(x => x.SpawnedObjects.GetValueOrDefault(NetworkObject.NetworkObjectId)).Where(x => x != null)
-                        .Select(x => x.GetComponentsInChildren<NetworkBehaviour>().First(b => b.GetType() == GetType()));
+                internal IEnumerable<NetworkBehaviour> Copies() => NetworkManager.Clients.Select(On).Where(x => x != null);
         }
 
         public abstract class NetworkVariableBase
         {
                 internal NetworkBehaviour Behaviour;
                 internal FieldInfo Field;
+
+                internal abstract void Take(NetworkVariableBase server);
         }
 
         public class NetworkVariable<T> : NetworkVariableBase
@@ -117,6 +127,8 @@ namespace Unity.Netcode
                                 foreach (var copy in Behaviour.Copies()) ((NetworkVariable<T>)Field.GetValue(copy)).Receive(value);
                         }
                 }
+
+                internal override void Take(NetworkVariableBase server) => _value = ((NetworkVariable<T>)server)._value;
 
                 private void Receive(T value)
                 {

@@ -103,15 +103,19 @@ namespace Evvavo.Types.EvvavoModel_cc40f198fdd24b7c94cac1455df48feb.Tests
                 }
 
                 [Fact]
-                public void OptionsSetOnTheHostReachTheClientsModel()
+                public void OptionsSetOnTheHostReachTheClientsModelAndOneThatJoinsLater()
                 {
                         _wrapper.SetPlayTypeOption = EvvavoModel.AnimationPlayTypeOptions.PingPong;
                         _wrapper.SetLoopOption = EvvavoModel.LoopOptions.NotLooped;
                         _wrapper.SetAnimationSpeed = 3;
                         Run(1);
-                        var copy = _copy.GetComponent<EvvavoModel>();
-                        Assert.Equal((EvvavoModel.AnimationPlayTypeOptions.PingPong, EvvavoModel.LoopOptions.NotLooped, 3f),
-                                (copy.SetPlayTypeOption, copy.SetLoopOption, copy.SetAnimationSpeed));
+                        var late = new Unity.Netcode.NetworkManager();
+                        late.StartClient(_model.GetComponent<NetworkEvvavoModel>().NetworkManager);
+                        var lateCopy = ModelPrefab.Build("late client's copy");
+                        lateCopy.GetComponent<Unity.Netcode.NetworkObject>().Spawn(late, 1);
+                        foreach (var copy in new[] { _copy, lateCopy }.Select(x => x.GetComponent<EvvavoModel>()))
+                                Assert.Equal((EvvavoModel.AnimationPlayTypeOptions.PingPong, EvvavoModel.LoopOptions.NotLooped, 3f),
+                                        (copy.SetPlayTypeOption, copy.SetLoopOption, copy.SetAnimationSpeed));
                 }
 
                 [Fact]

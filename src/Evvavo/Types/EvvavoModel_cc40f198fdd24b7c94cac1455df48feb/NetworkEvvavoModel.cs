@@ -33,6 +33,9 @@ namespace Evvavo.Types.EvvavoModel_cc40f198fdd24b7c94cac1455df48feb
                         }
                         else
                         {
+                                _targetBehaviour.SetPlayTypeOption = SetPlayTypeOption.Value;
+                                _targetBehaviour.SetLoopOption = SetLoopOption.Value;
+                                _targetBehaviour.SetAnimationSpeed = SetAnimationSpeed.Value;
                                 SetPlayTypeOption.OnValueChanged += OnSetPlayTypeOptionChanged;
                                 SetLoopOption.OnValueChanged += OnSetLoopOptionChanged;
                                 SetAnimationSpeed.OnValueChanged += OnSetAnimationSpeedChanged;
