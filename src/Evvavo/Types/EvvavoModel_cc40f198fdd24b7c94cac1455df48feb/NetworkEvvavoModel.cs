@@ -79,8 +79,8 @@ namespace Evvavo.Types.EvvavoModel_cc40f198fdd24b7c94cac1455df48feb
                                 else if (_isPlaying)
                                 {
                                         _currentAnimationClip = _targetBehaviour.Animation.clip;
-                                        var key = _targetBehaviour.Animations.Where(animationClip =>
-                                                animationClip.Value == _currentAnimationClip).First().Key;
+                                        var key = _targetBehaviour.Animations.Where(animation =>
+                                                animation.Value == _currentAnimationClip).First().Key;
                                         PlayClientRpc(key);
                                 }
                         }
